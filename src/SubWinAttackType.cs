@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SubWinAttackType : UI_SubWindow {
+    /// <summary>
+    /// Both branches are empty, so opening it does nothing beyond the base window.
+    /// </summary>
+    public override void Open()
+    {
+        base.Open();
+
+        if (WorldMapHandler.Instance.GetSelectedField().fieldData.type == (byte)FieldTypeID.CivilianArea && WorldMapHandler.Instance.GetSelectedField().fieldData.detail.village_shield)
+        {
+        }
+        else if(WorldMapHandler.Instance.GetSelectedField().fieldData.type == (byte)FieldTypeID.CivilianArea && WorldMapHandler.Instance.GetSelectedField().fieldData.detail.village_shield == false)
+        {
+        }
+    }
+}

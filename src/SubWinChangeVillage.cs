@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Window with no behaviour beyond the base.
+/// </summary>
+public class SubWinChangeVillage : UI_SubWindow {
+}

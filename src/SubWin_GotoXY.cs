@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Jumps the world map to coordinates or searches a village by name.
+/// </summary>
+public class SubWin_GotoXY : UI_SubWindow {
+
+    public InputField txtX;
+    public InputField txtY;
+    public InputField txtVillage;
+
+    public void Goto()
+    {
+        if(txtX.text !=string.Empty && txtY.text!=string.Empty)
+        {
+            // Non-numeric text throws in Convert.ToInt32.
+            WorldMapHandler.Instance.GotoPos(Convert.ToInt32(txtX.text), Convert.ToInt32(txtY.text));
+        }
+        else
+        {
+            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWin_MsgBox.Instance.Init("Koordinat Değeri Hatalı",Color.red);
+        }
+        // Runs on both paths, so the window closes even when the input was rejected.
+        SubWindowManager.Instance.CloseActiveWindow();
+    }
+
+    public void SearchName()
+    {
+        // An empty name sends no search.
+        if(txtVillage.text !=string.Empty)
+        {
+            VillageHandler.Instance.SeachVillage(txtVillage.text);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Toggles between main map and hub, showing Image1/Status1 while status is true.
+/// </summary>
+public class SwitchButton : MonoBehaviour 
+{
+    public Sprite Image1;
+    public Sprite Image2;
+    public string Status1;
+    public string Status2;
+    public bool status = true;
+    
+    
+
+
+    public void Start()
+    {
+        // Syncs the visuals with the serialized status at start without opening any window.
+        if(!status)
+        {
+            this.GetComponentInChildren<Image>().sprite = Image2;
+            this.GetComponentInChildren<Text>().text = Status2;
+        }
+        else
+        {
+            this.GetComponentInChildren<Image>().sprite = Image1;
+            this.GetComponentInChildren<Text>().text = Status1;
+        }
+    }
+    public void BtnClicked()
+    {
+        // Flips first, so true opens MainMap and false opens Hub.
+        status = !status;
+        if (status)
+        {
+            WindowManager.Instance.Open((int)Windows.MainMap);
+            this.GetComponentInChildren<Image>().sprite = Image1;
+            this.GetComponentInChildren<Text>().text = Status1;
+        }
+        else
+        {
+            WindowManager.Instance.Open((int)Windows.Hub);
+            this.GetComponentInChildren<Image>().sprite = Image2;
+            this.GetComponentInChildren<Text>().text = Status2;
+        }
+    }
+}

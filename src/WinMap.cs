@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class WinMap : UI_Window {
+
+    void OnEnable()
+    {
+    }
+
+    void OnDisable()
+    {
+
+    }
+    
+}
