@@ -22,7 +22,7 @@ public class Connection : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("email", "player@mail.example");
 		form.AddField("password", "PASSWORD_PLACEHOLDER");
-		UnityWebRequest www = UnityWebRequest.Post("https://203.0.113.10/api/v1/login", form);
+		UnityWebRequest www = UnityWebRequest.Post(cfgConnection.Connection + "login", form);
 		www.downloadHandler = new DownloadHandlerBuffer();
 		yield return www.Send();
 

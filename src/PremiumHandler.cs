@@ -13,6 +13,12 @@ public class PremiumHandler : MonoBehaviour {
         set { instance = value; }
     }
 
+    private void Awake()
+    {
+        if (PremiumHandler.Instance == null)
+            PremiumHandler.Instance = this;
+    }
+
     public void SpeedResources(int resID)
     {
         StartCoroutine(speedResources(resID));

@@ -15,7 +15,7 @@ public class RequestClass : MonoBehaviour
 {
     WWWForm _wWwForm;
     WWW _wWw;
-    string _sLoginPage = "203.0.113.10/api/v1/login";
+    string _sLoginPage = cfgConnection.Connection + "login";
     string _sRegisterPage = "203.0.113.10/api/v1/register";
     ReqValues _ReqValues = new ReqValues();
 

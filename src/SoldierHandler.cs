@@ -63,7 +63,7 @@ public class SoldierHandler : MonoBehaviour {
     public void SetTargetVillage(int villageID)
     {
         targetVillageID = villageID;
-        SubWindowManager.Instance.Open((int)SubWindowList.SendTroop);
+        SubWindowManager.Instance.Open((int)SubWindows.SubWin_SendTroop);
 
     }
     /// <summary>
@@ -93,7 +93,7 @@ public class SoldierHandler : MonoBehaviour {
     public void SetSelectedTroop(int TroopType)
     {
         selectedSoldier = TroopType;
-        SubWindowManager.Instance.Open((int)SubWindowList.TrainTroop);
+        SubWindowManager.Instance.Open((int)SubWindows.SubWin_Train);
         subWinTrain.InitWindow(UI_SoldierManager.Instance.Factions[ProfileHandler.Instance.GetRace()].Soldiers[selectedSoldier].image_c, UI_SoldierManager.Instance.Factions[ProfileHandler.Instance.GetRace()].Soldiers[selectedSoldier].name, GetSelectedTroopData(selectedSoldier));
     }
     public void GetSoldierProperties()

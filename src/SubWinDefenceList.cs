@@ -21,7 +21,7 @@ public class SubWinDefenceList : UI_SubWindow {
         
         // Destroy takes effect at the end of the frame, so old rows are gone before new ones are
         // shown.
-        AttackItem[] items = GetComponentsInChildren<AttackItem>();
+        DefendItem[] items = GetComponentsInChildren<DefendItem>();
         for (int i = 0; i < items.Length; i++)
         {
             Destroy(items[i].gameObject);
@@ -30,7 +30,7 @@ public class SubWinDefenceList : UI_SubWindow {
         foreach (var item in data.build_battles)
         {
             GameObject go = Instantiate(prefabDefence, parent);
-            go.GetComponent<AttackItem>().SetData(item, data.time);
+            go.GetComponent<DefendItem>().SetData(item, data.time);
         }
     }
 }

@@ -33,18 +33,18 @@ public class SubWinRegister : UI_SubWindow
             {
                 if (txtPassword.text != string.Empty && txtPasswordAgain.text != string.Empty && txtPassword.text == txtPasswordAgain.text)
                 {
-                    SubWindowManager.Instance.Open((int)SubWindows.SelectedRace);
+                    SubWindowManager.Instance.Open((int)SubWindows.SubWin_RegisterStep2);
                 }
                 else
                 {
-                    SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+                    SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
                     SubWin_MsgBox.Instance.Init("Parololar Uyuşmuyor Kayıt Başarısız",Color.red);
                     SubWindowManager.Instance.CloseActiveWindow();
                 }
             }
             else
             {
-                SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+                SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
                 SubWin_MsgBox.Instance.Init("Email Boş Bırakılamaz!", Color.red);
                 SubWindowManager.Instance.CloseActiveWindow();
@@ -52,7 +52,7 @@ public class SubWinRegister : UI_SubWindow
         }
         else
         {
-            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
             SubWin_MsgBox.Instance.Init("Kullanıcı Adı Boş Bırakılamaz!", Color.red);
             SubWindowManager.Instance.CloseActiveWindow();
@@ -68,7 +68,7 @@ public class SubWinRegister : UI_SubWindow
     public void SelectRace(int selection)
     {
         race = selection;
-        SubWindowManager.Instance.Open((int)SubWindows.SelectedSection);
+        SubWindowManager.Instance.Open((int)SubWindows.SubWin_RegisterStep3);
 
     }
     /// <summary>
@@ -114,7 +114,7 @@ public class SubWinRegister : UI_SubWindow
         }
         else
         {
-            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
             SubWin_MsgBox.Instance.Init("Kayıt Başarılı", Color.green);
             // Inputs are cleared only on success.
             txtEmail.text = string.Empty;

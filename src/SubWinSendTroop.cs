@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 /// <summary>
-/// Troop selection before an attack; soldiers and soldierCount are filled in from the inspector.
+/// Troop selection before an attack; soldiers are filled in from the inspector.
 /// </summary>
 public class SubWinSendTroop : UI_SubWindow {
 
@@ -41,13 +41,14 @@ public class SubWinSendTroop : UI_SubWindow {
 	{
         if(CheckSoldier())
         {
+            soldierCount = soldiers.ConvertAll(soldier => soldier.soldierSent.text);
             AttackHandler.Instance.SetSoldierCount(soldierCount);
             SubWindowManager.Instance.CloseActiveWindow();
-            SubWindowManager.Instance.Open((int)SubWindows.AttackMap);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_AttackType);
         }
         else
         {
-            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
             SubWin_MsgBox.Instance.Init("Hatalı Asker Sayısı", Color.red);
 

@@ -20,7 +20,7 @@ public class SubWin_GotoXY : UI_SubWindow {
         }
         else
         {
-            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
             SubWin_MsgBox.Instance.Init("Koordinat Değeri Hatalı",Color.red);
         }
         // Runs on both paths, so the window closes even when the input was rejected.

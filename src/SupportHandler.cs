@@ -29,6 +29,12 @@ public class SupportHandler : MonoBehaviour
             instance = value;
         }
     }
+
+    private void Awake()
+    {
+        if (SupportHandler.Instance == null)
+            SupportHandler.Instance = this;
+    }
     /// <summary>
     /// Type 1 and type 2 select the two directions of the support list on the server.
     /// </summary>
@@ -76,7 +82,7 @@ public class SupportHandler : MonoBehaviour
             {
                 Debug.Log(www.downloadHandler.text);
             }
-            SubWindowManager.Instance.Open((int)SubWindows.SubWinSupport);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_SupportList);
         }
     }
 

@@ -36,13 +36,13 @@ public class SwitchButton : MonoBehaviour
         status = !status;
         if (status)
         {
-            WindowManager.Instance.Open((int)Windows.MainMap);
+            WindowManager.Instance.Open((int)Windows.Win_Map);
             this.GetComponentInChildren<Image>().sprite = Image1;
             this.GetComponentInChildren<Text>().text = Status1;
         }
         else
         {
-            WindowManager.Instance.Open((int)Windows.Hub);
+            WindowManager.Instance.Open((int)Windows.Win_Main);
             this.GetComponentInChildren<Image>().sprite = Image2;
             this.GetComponentInChildren<Text>().text = Status2;
         }

@@ -240,13 +240,17 @@ public class VillageHandler : MonoBehaviour
             // set directly
 
             villageData = JsonUtility.FromJson<VillageData>(www.downloadHandler.text);
+            for (int i = 0; i < villageData.villages.Count && i < btnChangeVillage.Count; i++)
+            {
+                btnChangeVillage[i].SetButton(i, villageData.villages[i].name);
+            }
             SetActiveVillage(0);
         }
     }
 
     private IEnumerator searchVillage(string name)
     {
-        UnityWebRequest www = UnityWebRequest.Get(cfgConnection.Connection + "/village/search/" + name);
+        UnityWebRequest www = UnityWebRequest.Get(cfgConnection.Connection + "village/search/" + name);
         // add auth header
         www.SetRequestHeader("Authorization", "Basic " + System.Convert.ToBase64String(System.Text.ASCIIEncoding.ASCII.GetBytes(LoginHandler.Instance.loginData.api_key + ":" + LoginHandler.Instance.loginData.api_secret)));
 

@@ -27,14 +27,14 @@ public class WinMarket : UI_SubWindow {
             }
             else
             {
-                SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+                SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
                 SubWin_MsgBox.Instance.Init("Altın Değeri - Olamaz", Color.red);
             }
         }
         else
         {
-            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
             SubWin_MsgBox.Instance.Init("Altın Değeri Boş Bırakılamaz",Color.red);
         }
@@ -50,14 +50,14 @@ public class WinMarket : UI_SubWindow {
             }
             else
             {
-                SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+                SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
                 SubWin_MsgBox.Instance.Init("At Değeri - Olamaz",Color.red);
             }
         }
         else
         {
-            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
             SubWin_MsgBox.Instance.Init("At Değeri Boş Bırakılamaz",Color.red);
         }

@@ -25,7 +25,7 @@ public class WinTrain : UI_SubWindow {
         // Zero passes this check and is sent; non-numeric text throws.
         if(Convert.ToInt32(txtCount.text)<0)
         {
-            SubWindowManager.Instance.Open((int)SubWindows.MsgBox);
+            SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
             SubWin_MsgBox.Instance.Init("Hatalı Asker Sayısı",Color.red);
         }
