@@ -49,6 +49,7 @@ public static class Scene
         switchButton.Image2 = Sprite("Map");
         switchButton.Status1 = "KÖY";
         switchButton.Status2 = "HARİTA";
+        switchButton.status = false;
 
         // Sub-windows, at their SubWindows values.
         UI_SubWindow[] subs = new UI_SubWindow[31];

@@ -126,4 +126,20 @@ public abstract class GameTest : IDisposable
     }
 
     protected Village VillageOf(User user) => Server.State.Villages.First(v => v.UserId == user.Id);
+    protected MapField FieldOf(Village village) => Server.State.FieldById(village.MapDataId);
+
+    /// <summary>
+    /// The path of the map field at those coordinates in the sectors shown.
+    /// </summary>
+    protected static string FieldPath(int x, int y)
+    {
+        Transform[] sectors = Enumerable.Range(0, Commands.Find("World").transform.childCount).Select(Commands.Find("World").transform.GetChild).ToArray();
+        for (int i = 0; i < sectors.Length; i++)
+        {
+            Sector sector = sectors[i].GetComponent<Sector>();
+            if (x >= sector.GetX() && x < sector.GetX() + 18 && y <= sector.GetY() && y > sector.GetY() - 15)
+                return "World/" + i + "/" + ((sector.GetY() - y) * 18 + x - sector.GetX());
+        }
+        throw new ArgumentException("no field shown at " + x + "|" + y);
+    }
 }
