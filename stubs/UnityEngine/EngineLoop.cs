@@ -21,7 +21,8 @@ public static class EngineLoop
 
     public static IEnumerable<GameObject> Roots => objects.Where(g => !g.destroyed && g.transform.parentT is null).ToList();
 
-    public static bool Busy { get { requests.RemoveAll(r => r.IsCompleted); return requests.Count > 0; } }
+    // A request is pending until it is done and the coroutine waiting on it has taken its answer.
+    public static bool Busy { get { requests.RemoveAll(r => r.IsCompleted); return requests.Count > 0 || coroutines.Any(c => c.WaitsOnRequest); } }
 
     public static void Frame()
     {
@@ -130,6 +131,8 @@ public sealed class Coroutine
     internal bool done;
 
     internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+
+    internal bool WaitsOnRequest => !done && waitFor is AsyncOperation or WWW;
 
     // Never in the frame it yielded; null -> next frame, a request -> once it is done, a coroutine -> once it ended.
     internal bool Ready => waitFrame < EngineLoop.frameCount && waitFor switch
