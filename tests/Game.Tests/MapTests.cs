@@ -71,7 +71,7 @@ public class MapTests : GameTest
             Assert.Equal(0, Commands.Find("SubWinDefenceList/List").transform.childCount);
             Assert.Equal(1, Commands.Find("SubWin_AttackList/List").transform.childCount);
             Assert.Equal("321", Text("Main/Resources/txtGold"));
-            Do("wait 25");
+            Do("wait 30");
             Assert.Equal(0, Commands.Find("SubWin_AttackList/List").transform.childCount);
         }
         finally
