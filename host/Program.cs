@@ -16,6 +16,7 @@ public static class Program
             return 1;
         }
         cfgConnection.Connection = args[0];
+        EngineLoop.Paced = true;
         Scene.Compose();
         EngineLoop.RunUntilIdle();
 

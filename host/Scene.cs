@@ -127,6 +127,7 @@ public static class Scene
         for (int i = 0; i < 10; i++)
             slots.Add(Slot<VillageSlot>(main, "Slot" + i, i));
         slots.Add(Slot<WallSlot>(main, "Wall", 10));
+        slots[10].GetComponent<Button>().onClick.AddListener(((WallSlot)slots[10]).SlotClicked);
         Child(main, "Logout").AddComponent<Logout>();
         Image soundToggle = Child(main, "SoundToggle").AddComponent<Image>();
         Opener(main, "btnProfile", SubWindows.SubWin_Profil);
@@ -134,6 +135,14 @@ public static class Scene
         Opener(main, "btnReports", SubWindows.SubWin_ReportList);
         Opener(main, "btnSoldiers", SubWindows.SubWin_SoldierList);
         Opener(main, "btnVillages", SubWindows.SubWin_ChangeVillage);
+        Opener(main, "btnClan", SubWindows.SubWin_Clan);
+        Opener(main, "btnAttacks", SubWindows.SubWin_AttackList);
+        Opener(main, "btnDefences", SubWindows.SubWin_DefenceList);
+        Opener(main, "btnMessages", SubWindows.SubWin_Messages);
+        Opener(clan, "btnCreateClan", SubWindows.SubWin_CreateClan);
+        Opener(clan, "btnInvitations", SubWindows.SubWin_Invite);
+        Opener(clan, "btnInvitedList", SubWindows.SubWin_InviteList);
+        Opener(clan, "btnOptions", SubWindows.SubWin_ClanOption);
         Opener(login, "btnRegister", SubWindows.SubWin_RegisterStep1);
         Button loginButton = MakeButton("btnLogin", login.transform);
         loginButton.onClick.AddListener(login.Login);
@@ -174,9 +183,13 @@ public static class Scene
                 faction.Soldiers.Add(new UI_SoldierManager.Soldier { image_c = Sprite(race + "Soldier" + i), name = race + " soldier " + i });
             soldierManager.Factions.Add(faction);
         }
-        for (int i = 0; i < 10; i++)
-            soldierManager.btnSoldiers.Add(MakeButton("Soldier" + i, soldierList.transform));
         SoldierHandler soldier = soldierObject.AddComponent<SoldierHandler>();
+        for (int i = 0; i < 10; i++)
+        {
+            int type = i;
+            soldierManager.btnSoldiers.Add(MakeButton("Soldier" + i, soldierList.transform));
+            soldierManager.btnSoldiers[i].onClick.AddListener(() => soldier.SetSelectedTroop(type));
+        }
         soldier.subWinTrain = train;
         soldier.subWinSendTroop = sendTroop;
         soldier.txtWorker = workerCount;
@@ -202,6 +215,7 @@ public static class Scene
         leave.panel = Child(clan, "LeavePanel");
         leave.panel.SetActive(false);
         leave.gameObject.SetActive(false);
+        clan.btnExit.onClick.AddListener(() => leave.gameObject.SetActive(true));
         clanHandler.subWinInvite = invite;
         MessageHandler messageHandler = Root("MessageHandler").AddComponent<MessageHandler>();
         messageHandler.subWinMessages = messages;

@@ -34,14 +34,12 @@ public class AttackHandler : MonoBehaviour
     [Serializable]
     public class VillageObject
     {
-        public int id;
         public string name;
     }
 
     [Serializable]
     public class AttackObject
     {
-        public int id;
         public VillageObject attacking_village;
         public VillageObject defending_village;
         public string finish;
@@ -75,7 +73,6 @@ public class AttackHandler : MonoBehaviour
     [Serializable]
     public class BattleResult
     {
-        public int id;
         public int attacker_race;
         public int defender_race;
         public List<int> attacker_soldiers, attacker_dead, defender_soldiers, defender_dead;

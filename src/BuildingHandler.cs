@@ -188,6 +188,8 @@ public class BuildingHandler : MonoBehaviour
             serverTime = JsonUtility.FromJson<ServerTime>(www.downloadHandler.text);
             if (serverTime.buildings.Count > 0)
                 buildingStatus.SetStatusBuilding(serverTime.buildings[0], serverTime);
+            else
+                buildingStatus.Close();
         }
         else
         {

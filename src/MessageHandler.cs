@@ -40,7 +40,6 @@ public class MessageHandler : MonoBehaviour
     [Serializable]
     public class Message
     {
-        public int id;
         public int s_id;
         public string message;
     }

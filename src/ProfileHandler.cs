@@ -22,7 +22,6 @@ public class ProfileHandler : MonoBehaviour
         public string username;
         public string email;
         public int race;
-        public int clan_id;
         public int clan_rank;
         public int attack;
         public int defence;

@@ -41,7 +41,7 @@ public class SubWinSendTroop : UI_SubWindow {
 	{
         if(CheckSoldier())
         {
-            soldierCount = soldiers.ConvertAll(soldier => soldier.soldierSent.text);
+            soldierCount = soldiers.ConvertAll(soldier => soldier.soldierSent.text == "" ? "0" : soldier.soldierSent.text);
             AttackHandler.Instance.SetSoldierCount(soldierCount);
             SubWindowManager.Instance.CloseActiveWindow();
             SubWindowManager.Instance.Open((int)SubWindows.SubWin_AttackType);
@@ -56,13 +56,14 @@ public class SubWinSendTroop : UI_SubWindow {
     }
     /// <summary>
     /// Each sent count must lie between 0 and the available count. Convert.ToInt32 throws on
-    /// non-numeric text; empty text converts to 0.
+    /// non-numeric text; empty text counts as 0.
     /// </summary>
     public bool CheckSoldier()
     {
         for(int i=0;i< soldiers.Count; i++)
         {
-            if (Convert.ToInt32(soldiers[i].soldierSent.text) < 0 || Convert.ToInt32(soldiers[i].soldierSent.text) > Convert.ToInt32(soldiers[i].soldierCount.text))
+            int sent = soldiers[i].soldierSent.text == "" ? 0 : Convert.ToInt32(soldiers[i].soldierSent.text);
+            if (sent < 0 || sent > Convert.ToInt32(soldiers[i].soldierCount.text))
             {
                 return false;
             }

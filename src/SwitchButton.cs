@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 
 /// <summary>
-/// Toggles between main map and hub, showing Image1/Status1 while status is true.
+/// Toggles between the map (Win_Map) and the village (Win_Main), showing Image1/Status1 while status is true.
 /// </summary>
 public class SwitchButton : MonoBehaviour 
 {
@@ -32,7 +32,7 @@ public class SwitchButton : MonoBehaviour
     }
     public void BtnClicked()
     {
-        // Flips first, so true opens MainMap and false opens Hub.
+        // Flips first, so true opens Win_Map and false opens Win_Main.
         status = !status;
         if (status)
         {

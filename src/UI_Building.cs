@@ -53,13 +53,13 @@ public class UI_Building : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the building into the slot at that position with the picture of the player's faction.
+    /// Puts the building into the slot at that position with the picture of the player's faction; level 0 leaves it empty.
     /// </summary>
     public void Place(int position, int level, int type)
     {
         VillageSlot slot = slots[position];
         slot.building.level = level;
         slot.building.type = type;
-        slot.GetComponent<Image>().sprite = factions[ProfileHandler.Instance.GetRace()].buildings[type].image;
+        slot.GetComponent<Image>().sprite = level > 0 ? factions[ProfileHandler.Instance.GetRace()].buildings[type].image : null;
     }
 }

@@ -417,6 +417,8 @@ public class VillageHandler : MonoBehaviour
                 {
                     UI_Building.Instance.Place(i, Convert.ToInt32(BuildingLevels[i]), Convert.ToInt32(BuildingPositions[i]));
                 }
+                else
+                    UI_Building.Instance.Place(i, 0, 0);
             }
 
             SoldierHandler.Instance.UpdateSoldiers();

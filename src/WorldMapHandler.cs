@@ -46,8 +46,7 @@ public class WorldMapHandler : MonoBehaviour
     {
         foreach (Sector sector in sectors)
         {
-            if (sector != null)
-                sector.Destroy();
+            sector.Destroy();
         }
         sectors.Clear();
 

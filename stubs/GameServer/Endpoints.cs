@@ -299,7 +299,7 @@ public static class Endpoints
         {
             // In no clan: an empty clan (id 0) with no members.
             var c = r.S.Clans.FirstOrDefault(x => x.Id == r.User.ClanId && r.User.ClanId != 0) ?? new Clan { Name = "", ShortName = "" };
-            var members = r.S.Users.Where(u => u.ClanId == c.Id).OrderByDescending(u => u.ClanRank).ThenBy(u => u.Id);
+            var members = r.S.Users.Where(u => u.ClanId == c.Id && c.Id != 0).OrderByDescending(u => u.ClanRank).ThenBy(u => u.Id);
             return new
             {
                 clan = new { id = c.Id, name = c.Name, short_name = c.ShortName, description = c.Description ?? "" },

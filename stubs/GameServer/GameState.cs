@@ -133,12 +133,11 @@ public class GameState
         IncludeFields = true, PropertyNamingPolicy = JsonNamingPolicy.SnakeCaseLower, WriteIndented = true,
         Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping, Converters = { new TimeConverter() },
     };
-    public string ToJson() => JsonSerializer.Serialize(this, SeedJson);
     public static GameState FromJson(string json) => Fix(JsonSerializer.Deserialize<GameState>(json, SeedJson) ?? new GameState());
     public static GameState Load(string path) => FromJson(File.ReadAllText(path));
 
     static int[] L(int[] a, int n, int fill) => Enumerable.Range(0, n).Select(i => a != null && i < a.Length ? a[i] : fill).ToArray();
-    static GameState Fix(GameState s)   // lists left out stay empty; village and support arrays padded, keys and times filled in
+    static GameState Fix(GameState s)   // lists left out stay empty; village and support arrays padded, keys and times filled in, diamonds and premium cleared
     {
         var now = s.Now();
         foreach (var u in s.Users)
@@ -147,6 +146,8 @@ public class GameState
             u.ApiSecret = string.IsNullOrEmpty(u.ApiSecret) ? NewSecret() : u.ApiSecret;
             if (u.LastCollect == default) u.LastCollect = now;
             if (u.CreatedAt == default) u.CreatedAt = now;
+            u.Diamond = 0;   // billing answers unpaid: a seed gives no diamonds or premium
+            u.PremiumUntil = null;
         }
         foreach (var v in s.Villages) { v.Soldiers = L(v.Soldiers, 10, 0); v.Buildings = L(v.Buildings, 11, -1); v.Levels = L(v.Levels, 11, 0); }
         foreach (var x in s.Supports) x.Soldiers = L(x.Soldiers, 10, 0);

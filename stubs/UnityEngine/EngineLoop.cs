@@ -19,6 +19,10 @@ public static class EngineLoop
 
     public static float Step { get; set; } = 0.1f;
 
+    // Paced: each frame lasts Step of real time, as Unity's frames follow the clock (the host); else frames run at once (tests).
+    public static bool Paced { get; set; }
+    static readonly Stopwatch frameClock = new();
+
     public static IEnumerable<GameObject> Roots => objects.Where(g => !g.destroyed && g.transform.parentT is null).ToList();
 
     // A request is pending until it is done and the coroutine waiting on it has taken its answer.
@@ -26,6 +30,7 @@ public static class EngineLoop
 
     public static void Frame()
     {
+        frameClock.Restart();
         frameCount++;
         var behaviours = objects.ToArray().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(c => c.live).ToArray();
         foreach (var c in behaviours)
@@ -39,6 +44,7 @@ public static class EngineLoop
         ApplyDestroys();
         Input.pressed.Clear();
         Time.time += Step;
+        if (Paced) Thread.Sleep(Math.Max(0, (int)(Step * 1000 - frameClock.ElapsedMilliseconds)));
     }
 
     public static void Run(float seconds)

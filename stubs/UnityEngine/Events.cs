@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var call in listeners.ToArray()) call(); }
     }
@@ -24,8 +23,7 @@ namespace UnityEngine.EventSystems
     {
         static EventSystem instance;
         public static EventSystem current { get => instance ??= new EventSystem(); set => instance = value; }
-        public bool pointerOverUI;
-        public bool IsPointerOverGameObject() => pointerOverUI;
+        public bool IsPointerOverGameObject() => false;
     }
 }
 

@@ -36,7 +36,6 @@ public struct RaycastHit2D
 public struct Ray
 {
     public Vector3 origin, direction;
-    public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
 }
 
 public struct LayerMask

@@ -61,7 +61,7 @@ internal static class Web
         Reply reply;
         try
         {
-            using var request = new HttpRequestMessage(new HttpMethod(method), url.Contains("://") ? url : "http://" + url);
+            using var request = new HttpRequestMessage(new HttpMethod(method), url);
             if (form != null) request.Content = form.Content();
             foreach (var (name, value) in headers ?? new()) request.Headers.TryAddWithoutValidation(name, value);
             using var response = await client.SendAsync(request).ConfigureAwait(false);

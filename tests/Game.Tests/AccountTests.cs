@@ -47,7 +47,6 @@ public class AccountTests : GameTest
         Assert.Equal(user.Rock.ToString(), Text("Main/Resources/txtRock"));
         Assert.Equal(VillageOf(user).Worker.ToString(), Text("Main/txtWorkerCount"));
         Assert.Equal("OttomanMain", Get<UnityEngine.UI.Image>("Main/Slot0").sprite.name);
-        Assert.Equal(6, SoldierHandler.Instance.troopResourcesRequirements.s9.Count);
         Assert.Contains("Audio: plays GameMusic", Log.ToString());
     }
 

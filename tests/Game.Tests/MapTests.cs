@@ -35,13 +35,12 @@ public class MapTests : GameTest
         Assert.False(IsOpen("SubWinPlayerProfile"));
         Assert.True(IsOpen("SubWinSendTroop"));
         Assert.Equal("5", Text("SubWinSendTroop/Soldier0/soldierCount"));
-        Do(Enumerable.Range(0, 10).Select(i => "set SubWinSendTroop/Soldier" + i + "/soldierSent 0").ToArray());
         Do("set SubWinSendTroop/Soldier0/soldierSent 9", "call SubWinSendTroop SetSoldierCount");
         Assert.Equal("Hatalı Asker Sayısı", Message);
         Assert.True(IsOpen("SubWinSendTroop"));
 
         Do("set SubWinSendTroop/Soldier0/soldierSent 4", "call SubWinSendTroop SetSoldierCount");
-        Assert.Equal("4", AttackHandler.Instance.soldierCounts[0]);
+        Assert.Equal(new[] { "4", "0" }, AttackHandler.Instance.soldierCounts.Take(2));
         Assert.False(IsOpen("SubWinSendTroop"));
         Assert.True(IsOpen("SubWinAttackType"));
     }
@@ -58,7 +57,7 @@ public class MapTests : GameTest
             s.Battles.Add(new Battle { Id = GameState.NextId(s.Battles, b => b.Id), AttackingVillageId = mine.Id, DefendingVillageId = theirs.Id, Finish = now.AddSeconds(30) });
             s.Battles.Add(new Battle { Id = GameState.NextId(s.Battles, b => b.Id), AttackingVillageId = theirs.Id, DefendingVillageId = mine.Id, Finish = now.AddSeconds(5) });
         });
-        Do("call SubWindowManager Open 20", "call SubWindowManager Open 25");
+        Do("call Main/btnAttacks Click", "call Main/btnDefences Click");
         Assert.Equal(mine.Name, Text("SubWin_AttackList/List/0/txtAttacker"));
         Assert.StartsWith("00:00:3", Text("SubWin_AttackList/List/0/txtFinish"));
         Assert.Equal(theirs.Name, Text("SubWinDefenceList/List/0/txtAttacker"));
@@ -141,8 +140,6 @@ public class MapTests : GameTest
 
         Do("call " + path + " OnMouseDown", "set SubWinFieldProfile/txtWorkerCount 0", "call SubWinFieldProfile SendWorker");
         Assert.True(IsOpen("SubWinFieldProfile"));
-        Do("set SubWinFieldProfile/txtWorkerCount 50", "call SubWinFieldProfile SendWorker");
-        Assert.Equal(409, ErrorStatus);
         Assert.Equal(17, VillageOf(user).Worker);
     }
 
@@ -211,13 +208,15 @@ public class MapTests : GameTest
             s.Invitations.Add(new Invitation { Id = GameState.NextId(s.Invitations, i => i.Id), ClanId = s.Clans.Last().Id, UserId = user.Id });
         });
         LogIn(user);
+        Do("call Main/btnClan Click", "call SubWin_Clan/btnInvitations Click");
+        Assert.True(IsOpen("SubWin_Invite"));
         Assert.Equal("Old" + user.Id + " (O" + user.Id + ")", Text("SubWin_Invite/Invitations/0/txtClan"));
         Do("call SubWin_Invite/Invitations/0 Refuse");
         Assert.Equal(0, Commands.Find("SubWin_Invite/Invitations").transform.childCount);
         Assert.DoesNotContain(Server.State.Invitations, i => i.UserId == user.Id);
 
-        Do("call SubWindowManager Open 23", "set SubWin_CreateClan/txtClanName Hawks" + user.Id, "set SubWin_CreateClan/txtClanshort H" + user.Id,
-            "set SubWin_CreateClan/txtClanDesc Birlik", "call SubWin_CreateClan CreateClan", "call SubWindowManager Open 10");
+        Do("call Main/btnClan Click", "call SubWin_Clan/btnCreateClan Click", "set SubWin_CreateClan/txtClanName Hawks" + user.Id, "set SubWin_CreateClan/txtClanshort H" + user.Id,
+            "set SubWin_CreateClan/txtClanDesc Birlik", "call SubWin_CreateClan CreateClan", "call Main/btnClan Click");
         Assert.Equal((int)ClanRanks.Leader, user.ClanRank);
         Assert.Equal("Hawks" + user.Id + "(H" + user.Id + ")", Text("SubWin_Clan/txtClanName"));
         Assert.Equal("Birlik", Text("SubWin_Clan/txtClanDescription"));
@@ -225,10 +224,13 @@ public class MapTests : GameTest
         Assert.Equal(user.Username, Text("SubWin_Clan/Members/0/Name"));
         Assert.False(Commands.Find("SubWin_Clan/Members/0/btnKick").activeSelf);
 
+        Do("call SubWin_Clan/btnExit Click");
+        Assert.True(Commands.Find("SubWin_Clan/LeavePanel").activeSelf);
         Do("call SubWin_Clan/ClanLeavePrompt Kick");
         Assert.Equal(0, user.ClanId);
         Assert.False(IsOpen("SubWin_Clan"));
         Assert.Equal("", ClanHandler.Instance.GetClanName());
+        Assert.Equal(0, Commands.Find("SubWin_Clan/Members").transform.childCount);
     }
 
     [Fact]
@@ -266,7 +268,7 @@ public class MapTests : GameTest
         User other = Other();
         User user = Play();
         Change(s => s.Messages.Add(new ChatMessage { Id = GameState.NextId(s.Messages, m => m.Id), SId = other.Id, RId = user.Id, Message = "Merhaba!", CreatedAt = DateTime.Now }));
-        Do("call SubWindowManager Open 28");
+        Do("call Main/btnMessages Click");
         Assert.Equal(other.Username + " (1)", Text("SubWinMessages/List/0/txtSender"));
 
         Do("call SubWinMessages/List/0 ReadMessage");

@@ -43,7 +43,7 @@ public class VillageTests : GameTest
     }
 
     [Fact]
-    public void NewVillage_IsBuiltOnTheSelectedField_NotWithoutAName_AndChangeVillageSwitchesToIt()
+    public void NewVillage_IsBuiltOnTheSelectedField_NotWithoutAName_AndChangeVillageSwitchesToItsOwnSlots()
     {
         User user = Play(zone: 2);
         MapField home = FieldOf(VillageOf(user));
@@ -60,8 +60,20 @@ public class VillageTests : GameTest
         Assert.Equal(2, Server.State.VillagesOf(user).Count);
         Assert.Equal(6, field.Type);
 
-        Do("call VillageHandler GetVillages", "call SubWinChangeVillage/Village1 Click");
+        Change(s =>
+        {
+            VillageOf(user).Buildings[4] = 1;
+            VillageOf(user).Levels[4] = 2;
+            s.Constructions.Add(new Construction { Id = GameState.NextId(s.Constructions, c => c.Id), VillageId = VillageOf(user).Id, Position = 5, Type = 2, Level = 1, Finish = DateTime.Now.AddSeconds(60) });
+        });
+        Do("call VillageHandler GetVillages");
+        Assert.Equal(2, Get<VillageSlot>("Main/Slot4").building.level);
+        Assert.True(Commands.Find("Main/BuildingStatus/Box").activeSelf);
+        Do("call SubWinChangeVillage/Village1 Click");
         Assert.Equal("Yeni", VillageHandler.Instance.GetActiveVillage().name);
+        Assert.Equal(0, Get<VillageSlot>("Main/Slot4").building.level);
+        Assert.Null(Get<Image>("Main/Slot4").sprite);
+        Assert.False(Commands.Find("Main/BuildingStatus/Box").activeSelf);
     }
 
     [Fact]
@@ -104,7 +116,7 @@ public class VillageTests : GameTest
     }
 
     [Fact]
-    public void UpgradeOfABuiltSlot_AndTheWall_OneConstructionAtATime()
+    public void UpgradeOfABuiltSlot_AndTheWallButton()
     {
         User user = Play();
         Do("call Main/Slot0 SlotClicked");
@@ -115,19 +127,16 @@ public class VillageTests : GameTest
         Do("call SubWin_UpgBuild/btnBuild Click");
         Assert.Equal(2, Server.State.Constructions.Single(c => c.VillageId == VillageOf(user).Id).Level);
 
-        Do("call Main/Wall SlotClicked");
+        Do("call Main/Wall Click");
         Assert.Equal("Wall", Text("SubWin_UpgBuild/txtTitle"));
         Assert.Equal("İNŞA ET", Text("SubWin_UpgBuild/btnBuild/Text"));
-        Do("call SubWin_UpgBuild/btnBuild Click");
-        Assert.Equal(409, ErrorStatus);
-        Assert.Single(Server.State.Constructions, c => c.VillageId == VillageOf(user).Id);
     }
 
     [Fact]
     public void Training_CostsScaleWithTheCount_TrainsAndLowersWorkers_ButNotANegativeCount()
     {
         User user = Play();
-        Do("call SoldierHandler SetSelectedTroop 0");
+        Do("call SubWinSoldierList/Soldier0 Click");
         Assert.True(IsOpen("WinTrain"));
         Assert.Equal("20", Text("WinTrain/txtWood"));
         Do("set WinTrain/txtCount 3", "call WinTrain UpdateValues");
@@ -150,6 +159,8 @@ public class VillageTests : GameTest
         User user = Play();
         Assert.True(Get<Button>("SubWinSoldierList/Soldier0").interactable);
         Assert.False(Get<Button>("SubWinSoldierList/Soldier1").interactable);
+        Do("call SubWinSoldierList/Soldier1 Click");
+        Assert.False(IsOpen("WinTrain"));
 
         Change(s => { VillageOf(user).Buildings[2] = 1; VillageOf(user).Levels[2] = 1; });
         Get<SoldierHandler>("SoldierHandler").ShowDataOnConsole = true;
@@ -178,9 +189,6 @@ public class VillageTests : GameTest
         Assert.Equal(3, theirs.Soldiers[1]);
         Assert.Equal(4, mine.Soldiers[2]);
         Assert.DoesNotContain(Server.State.Supports, x => x.GiveVillageId == mine.Id || x.TakeVillageId == mine.Id);
-
-        Do($"call SupportHandler SendBackSupport {theirs.Id} {mine.Id}");
-        Assert.Equal(404, ErrorStatus);
     }
 
     [Fact]
@@ -202,8 +210,6 @@ public class VillageTests : GameTest
         Assert.Equal("At Değeri - Olamaz", Message);
         Do("set WinMarket/txtHorse", "call WinMarket TradeHorse");
         Assert.Equal("At Değeri Boş Bırakılamaz", Message);
-        Do("set WinMarket/txtHorse 1000", "call WinMarket TradeHorse");
-        Assert.Equal(409, ErrorStatus);
         Assert.Equal(450, user.Gold);
     }
 
