@@ -106,7 +106,7 @@ public class VillageTests : GameTest
 
         Do("call SubWin_UpgBuild/btnBuild Click");
         Assert.Equal("Barracks", Text("Main/BuildingStatus/Box/txtBuilding"));
-        Assert.Equal("00:00:05", Text("Main/BuildingStatus/Box/txtCountdown"));
+        Assert.Matches("00:00:0[45]", Text("Main/BuildingStatus/Box/txtCountdown"));   // the server's second may turn between build and status
         Assert.Equal((user.Rock).ToString(), Text("Main/Resources/txtRock"));
 
         Do("wait 6.5");
