@@ -126,8 +126,9 @@ public static class Scene
         List<VillageSlot> slots = new List<VillageSlot>();
         for (int i = 0; i < 10; i++)
             slots.Add(Slot<VillageSlot>(main, "Slot" + i, i));
-        slots.Add(Slot<WallSlot>(main, "Wall", 10));
-        slots[10].GetComponent<Button>().onClick.AddListener(((WallSlot)slots[10]).SlotClicked);
+        WallSlot wall = Slot<WallSlot>(main, "Wall", 10);
+        wall.GetComponent<Button>().onClick.AddListener(wall.SlotClicked);
+        slots.Add(wall);
         Child(main, "Logout").AddComponent<Logout>();
         Image soundToggle = Child(main, "SoundToggle").AddComponent<Image>();
         Opener(main, "btnProfile", SubWindows.SubWin_Profil);
@@ -187,8 +188,9 @@ public static class Scene
         for (int i = 0; i < 10; i++)
         {
             int type = i;
-            soldierManager.btnSoldiers.Add(MakeButton("Soldier" + i, soldierList.transform));
-            soldierManager.btnSoldiers[i].onClick.AddListener(() => soldier.SetSelectedTroop(type));
+            Button button = MakeButton("Soldier" + i, soldierList.transform);
+            button.onClick.AddListener(() => soldier.SetSelectedTroop(type));
+            soldierManager.btnSoldiers.Add(button);
         }
         soldier.subWinTrain = train;
         soldier.subWinSendTroop = sendTroop;
