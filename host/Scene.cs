@@ -50,6 +50,7 @@ public static class Scene
         switchButton.Status1 = "KÖY";
         switchButton.Status2 = "HARİTA";
         switchButton.status = false;
+        switchButton.GetComponent<Button>().onClick.AddListener(switchButton.BtnClicked);
 
         // Sub-windows, at their SubWindows values.
         UI_SubWindow[] subs = new UI_SubWindow[31];

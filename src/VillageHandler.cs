@@ -240,9 +240,11 @@ public class VillageHandler : MonoBehaviour
             // set directly
 
             villageData = JsonUtility.FromJson<VillageData>(www.downloadHandler.text);
-            for (int i = 0; i < villageData.villages.Count && i < btnChangeVillage.Count; i++)
+            for (int i = 0; i < btnChangeVillage.Count; i++)
             {
-                btnChangeVillage[i].SetButton(i, villageData.villages[i].name);
+                btnChangeVillage[i].gameObject.SetActive(i < villageData.villages.Count);
+                if (i < villageData.villages.Count)
+                    btnChangeVillage[i].SetButton(i, villageData.villages[i].name);
             }
             SetActiveVillage(0);
         }

@@ -25,6 +25,7 @@ public class VillageTests : GameTest
         Assert.Equal("7", Text("SubWinSendTroop/Soldier3/soldierCount"));
         Assert.Equal("12", Text("Main/txtWorkerCount"));
         Assert.Equal(village.Name, Text("SubWinChangeVillage/Village0/Text"));
+        Assert.False(Commands.Find("SubWinChangeVillage/Village1").activeSelf);
     }
 
     [Fact]

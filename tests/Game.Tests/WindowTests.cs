@@ -10,12 +10,12 @@ public class WindowTests : GameTest
     [Fact]
     public void SwitchButtonAndWindowOpener_ShowOneWindowAtATime()
     {
-        Do("call WindowManager Open 1", "call SwitchButton BtnClicked");
+        Do("call WindowManager Open 1", "call SwitchButton Click");
         Assert.True(Commands.Find("Map").activeSelf);
         Assert.False(Commands.Find("Main").activeSelf);
         Assert.Equal("KÖY", Text("SwitchButton/Text"));
 
-        Do("call SwitchButton BtnClicked");
+        Do("call SwitchButton Click");
         Assert.True(Commands.Find("Main").activeSelf);
         Assert.Equal("HARİTA", Text("SwitchButton/Text"));
 
