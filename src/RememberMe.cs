@@ -33,7 +33,8 @@ public class RememberMe : MonoBehaviour {
         {
             PlayerPrefs.SetInt("Remember",1);
             PlayerPrefs.SetString("Userna", txtUsername.text);
-            PlayerPrefs.SetString("Passwo", txtPassword.text);
+            // The password is never kept in plain text: only the username is remembered.
+            PlayerPrefs.SetString("Passwo", "");
         }
         else
         {
