@@ -94,6 +94,7 @@ public class Field : MonoBehaviour
             circle.transform.localPosition = Vector3.zero;
             circle.transform.localScale = new Vector3(fieldData.detail.village_circle+1.2f, fieldData.detail.village_circle+1.2f, 1);
 
+            Destroy(item);
             item = Instantiate(Resources.Load("Player"), GameObject.Find("Overlay").transform) as GameObject;
             item.transform.position = Camera.main.WorldToScreenPoint(transform.position);
             item.GetComponentInChildren<Text>().text = parData.detail.user_name+" ("+parData.detail.village_count+")";

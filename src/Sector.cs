@@ -88,64 +88,61 @@ public class Sector : MonoBehaviour {
             temp_x = data_x;
             temp_y = data_y;
             // Walks fields in order while temp_x/temp_y track the map coordinate each field stands
-            // for; if the reply is empty, no field is updated.
+            // for; a field with no tile in the reply gets a blank one.
             for (int i = 0; i < fields.Count; i++)
             {
-                if (mapData.map_datas.Count > 0)
+                // A tile is consumed only when its coordinates match the current slot;
+                // otherwise the slot gets a blank tile and the same head is tried again on the
+                // next slot.
+                if (mapData.map_datas.Count > 0 && mapData.map_datas[0].x == temp_x && mapData.map_datas[0].y == temp_y)
                 {
-                    // A tile is consumed only when its coordinates match the current slot;
-                    // otherwise the slot gets a blank tile and the same head is tried again on the
-                    // next slot.
-                    if (mapData.map_datas[0].x == temp_x && mapData.map_datas[0].y == temp_y)
+                    if (mapData.map_datas[0].type != 6 && mapData.map_datas[0].type != 7)
                     {
-                        if (mapData.map_datas[0].type != 6 && mapData.map_datas[0].type != 7)
-                        {
 
-                            // Levels 0-4 pick image 0, 5-7 image 1, and 8 and above image 2.
-                            if (mapData.map_datas[0].level < 5)
-                                imgIndex = 0;
-                            else if (mapData.map_datas[0].level > 4 && mapData.map_datas[0].level < 8)
-                                imgIndex = 1;
-                            else if (mapData.map_datas[0].level > 7)
-                                imgIndex = 2;
+                        // Levels 0-4 pick image 0, 5-7 image 1, and 8 and above image 2.
+                        if (mapData.map_datas[0].level < 5)
+                            imgIndex = 0;
+                        else if (mapData.map_datas[0].level > 4 && mapData.map_datas[0].level < 8)
+                            imgIndex = 1;
+                        else if (mapData.map_datas[0].level > 7)
+                            imgIndex = 2;
 
-                            spr = WorldMapSlotManager.Instance.fields[mapData.map_datas[0].type].fieldTypes[imgIndex].image;
-                        }
-                        else if (mapData.map_datas[0].type == 6)
-                        {
-                            spr = WorldMapSlotManager.Instance.raceImages[mapData.map_datas[0].detail.user_race].images[0].sprt;
-                        }
-                        else if (mapData.map_datas[0].type == 7)
-                        {
-                            spr = WorldMapSlotManager.Instance.fields[7].fieldTypes[0].image;
-                        }
-
-                        fields[i].GetComponent<Field>().Set(spr, mapData.map_datas[0]);
-                        mapData.map_datas.RemoveAt(0);
-
+                        spr = WorldMapSlotManager.Instance.fields[mapData.map_datas[0].type].fieldTypes[imgIndex].image;
                     }
-                    else
+                    else if (mapData.map_datas[0].type == 6)
                     {
-                        spr = WorldMapSlotManager.Instance.fields[0].fieldTypes[0].image;
-
-                        FieldObject emptyField = new FieldObject();
-                        emptyField.x = temp_x;
-                        emptyField.y = temp_y;
-                        
-                        fields[i].GetComponent<Field>().Set(spr, emptyField);
+                        spr = WorldMapSlotManager.Instance.raceImages[mapData.map_datas[0].detail.user_race].images[0].sprt;
+                    }
+                    else if (mapData.map_datas[0].type == 7)
+                    {
+                        spr = WorldMapSlotManager.Instance.fields[7].fieldTypes[0].image;
                     }
 
-                    // After the 18th column (offset 17) the walk wraps to the left edge and moves
-                    // one row down.
-                    if (temp_x - data_x == 17)
-                    {
-                        temp_x = data_x;
-                        temp_y--;
-                    }
-                    else
-                    {
-                        temp_x++;
-                    }
+                    fields[i].GetComponent<Field>().Set(spr, mapData.map_datas[0]);
+                    mapData.map_datas.RemoveAt(0);
+
+                }
+                else
+                {
+                    spr = WorldMapSlotManager.Instance.fields[0].fieldTypes[0].image;
+
+                    FieldObject emptyField = new FieldObject();
+                    emptyField.x = temp_x;
+                    emptyField.y = temp_y;
+                    
+                    fields[i].GetComponent<Field>().Set(spr, emptyField);
+                }
+
+                // After the 18th column (offset 17) the walk wraps to the left edge and moves
+                // one row down.
+                if (temp_x - data_x == 17)
+                {
+                    temp_x = data_x;
+                    temp_y--;
+                }
+                else
+                {
+                    temp_x++;
                 }
             }
         }

@@ -118,6 +118,9 @@ public class MapTests : GameTest
         string path = FieldPath(field.X, field.Y);
         Assert.Equal(Enum.GetName(typeof(Field.FieldType), field.Type) + (field.Level < 5 ? 0 : field.Level < 8 ? 1 : 2), Get<SpriteRenderer>(path).sprite.name);
         Assert.Equal("Level" + field.Level, Get<SpriteRenderer>(path + "/Level(Clone)").sprite.name);
+
+        Do("call World/0 SetPosition " + Get<Sector>("World/0").GetX() + " " + Get<Sector>("World/0").GetY());
+        Assert.Single(Commands.Find("Overlay").GetComponentsInChildren<Text>(), t => t.text == user.Username + " (1)");
     }
 
     [Fact]
@@ -178,6 +181,7 @@ public class MapTests : GameTest
         Sector sector = Get<Sector>("World/0");
         Assert.Equal(1, Commands.Find("World").transform.childCount);
         Assert.Equal((22, 47), (sector.GetX(), sector.GetY()));
+        Assert.Equal((39, 33), (Get<Field>("World/0/269").GetX(), Get<Field>("World/0/269").GetY()));
         Assert.Equal(new Vector2(30, 40), (Vector2)Camera.main.transform.position);
     }
 
