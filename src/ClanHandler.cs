@@ -83,6 +83,11 @@ public class ClanHandler : MonoBehaviour
         ProfileHandler.onProfileDataUpdate += GetClan;
     }
 
+    private void OnDestroy()
+    {
+        ProfileHandler.onProfileDataUpdate -= GetClan;
+    }
+
     public void GetClan()
     {
         StartCoroutine(getClan());

@@ -68,6 +68,11 @@ public class ProfileHandler : MonoBehaviour
         LoginHandler.onLoginSuccess += GetProfileData;
     }
 
+    private void OnDestroy()
+    {
+        LoginHandler.onLoginSuccess -= GetProfileData;
+    }
+
     public void GetProfileData()
     {
         StartCoroutine(getProfile(true));

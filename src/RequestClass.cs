@@ -30,8 +30,9 @@ public class RequestClass : MonoBehaviour
 
     public void _vLoginParser(string jsonString)
     {
-        _ReqValues._sLoginApiKey = jsonString.Substring(12, 32);
-        _ReqValues._sLoginApiSecret = jsonString.Substring(60, 44);
+        LoginHandler.LoginData keys = JsonUtility.FromJson<LoginHandler.LoginData>(jsonString);
+        _ReqValues._sLoginApiKey = keys.api_key;
+        _ReqValues._sLoginApiSecret = keys.api_secret;
 
         Debug.Log("Api Key: " + _ReqValues._sLoginApiKey);
     }
@@ -52,6 +53,7 @@ public class RequestClass : MonoBehaviour
         if (_sEmail == string.Empty || _sPassword == string.Empty)
         {
             Debug.Log("Kullanıcı adı veya şifre boş bırakılamaz!");
+            yield break;
         }
 
         _wWwForm.AddField("email", _sEmail);

@@ -54,6 +54,10 @@ public class SoldierHandler : MonoBehaviour {
         soldierManager = GetComponent<UI_SoldierManager>();
         LoginHandler.onLoginSuccess += GetTroopResourcesData;
     }
+    private void OnDestroy()
+    {
+        LoginHandler.onLoginSuccess -= GetTroopResourcesData;
+    }
     void Update()
     {
 
@@ -186,7 +190,7 @@ public class SoldierHandler : MonoBehaviour {
             TroopResourcesReqData res = JsonUtility.FromJson<TroopResourcesReqData>(www.downloadHandler.text);
             troopResourcesRequirements = res;
         }
-        else if (www.responseCode == 500)
+        else
         {
             Debug.Log(www.downloadHandler.text);
         }

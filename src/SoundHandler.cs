@@ -32,6 +32,12 @@ public class SoundHandler : MonoBehaviour
         Logout.onLogOut += ChangeToLogin;
     }
 
+    void OnDestroy()
+    {
+        LoginHandler.onLoginSuccess -= ChangeToInGame;
+        Logout.onLogOut -= ChangeToLogin;
+    }
+
     public void ChangeToInGame()
     {
         audioPlayer.clip = gameAudio;

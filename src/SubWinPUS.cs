@@ -13,7 +13,7 @@ public class SubWinPUS : UI_SubWindow
     {
         base.Open();
 
-        panelStore.SetActive(true);
+        OpenStorePage();
         txtDiamonds.text = ProfileHandler.Instance.GetDiamond().ToString();
     }
 

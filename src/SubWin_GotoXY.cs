@@ -13,10 +13,10 @@ public class SubWin_GotoXY : UI_SubWindow {
 
     public void Goto()
     {
-        if(txtX.text !=string.Empty && txtY.text!=string.Empty)
+        // Empty or non-numeric coordinates are refused.
+        if(int.TryParse(txtX.text, out int x) && int.TryParse(txtY.text, out int y))
         {
-            // Non-numeric text throws in Convert.ToInt32.
-            WorldMapHandler.Instance.GotoPos(Convert.ToInt32(txtX.text), Convert.ToInt32(txtY.text));
+            WorldMapHandler.Instance.GotoPos(x, y);
         }
         else
         {

@@ -20,6 +20,11 @@ public class UI_Build_Button : MonoBehaviour
         ProfileHandler.onProfileData += SetSprite;
     }
 
+    void OnDestroy()
+    {
+        ProfileHandler.onProfileData -= SetSprite;
+    }
+
     void SetSprite()
     {
         // The enum value is used as the index into the faction's buildings list, so that list must

@@ -35,6 +35,11 @@ public class UI_Resources : MonoBehaviour
         ProfileHandler.onProfileDataUpdate += this.SetResources;
     }
 
+    void OnDestroy()
+    {
+        ProfileHandler.onProfileDataUpdate -= this.SetResources;
+    }
+
     public void SetResources()
     {
         this.userData = ProfileHandler.Instance.GetUserData();

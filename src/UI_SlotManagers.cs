@@ -46,7 +46,7 @@ public class UI_SlotManagers : MonoBehaviour {
             // upper-right corner toward the inside. For example, right 10 and top 20 give (-10,
             // -20).
             Slots[index_slot].GetComponent<RectTransform>().offsetMax = new Vector2(-UI_Buildings.instance.timur.archery.right, -UI_Buildings.instance.timur.archery.top);
-            Labels[index_slot].GetComponent<UI_Label>().SetTitle(UI_Buildings.instance.timur.archery.title_key);
+            Labels[index_slot].GetComponent<UI_Label>().SetTitle(UI_Buildings.instance.timur.archery.title);
             // The level is 0 to 14, since the upper bound 15 is excluded.
             Labels[index_slot].GetComponent<UI_Label>().SetLevel(Random.Range(0,15));
         }

@@ -145,6 +145,11 @@ public class VillageHandler : MonoBehaviour
         ProfileHandler.onProfileData += GetVillages;
     }
 
+    private void OnDestroy()
+    {
+        ProfileHandler.onProfileData -= GetVillages;
+    }
+
     public WinResources subWinRes;
     public void SetActiveVillage(int villageID)
     {
@@ -262,7 +267,7 @@ public class VillageHandler : MonoBehaviour
 
         if (www.responseCode != 200)
         {
-            Debug.Log(www.downloadHandler.text);
+            MessageDispatcher.HandleErrorMessage(www.downloadHandler.text);
         }
         else
         {

@@ -22,8 +22,8 @@ public class WinTrain : UI_SubWindow {
     List<int> req;
     public void Train()
     {
-        // Zero passes this check and is sent; non-numeric text throws.
-        if(Convert.ToInt32(txtCount.text)<0)
+        // An empty, zero or negative count is refused; non-numeric text throws.
+        if((txtCount.text == "" ? 0 : Convert.ToInt32(txtCount.text))<=0)
         {
             SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
 
@@ -54,7 +54,7 @@ public class WinTrain : UI_SubWindow {
     /// </summary>
     public void UpdateValues()
     {
-        int count = Convert.ToInt32(this.txtCount.text);
+        int count = this.txtCount.text == "" ? 0 : Convert.ToInt32(this.txtCount.text);
 
 
         this.txtRock.text = (req[0] * count).ToString();

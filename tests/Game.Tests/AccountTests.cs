@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -77,7 +78,8 @@ public class AccountTests : GameTest
     [Fact]
     public void RememberMe_KeepsTheFieldsForTheNextStart_UntilItIsTurnedOff()
     {
-        Do("set Login/usernameInput kept@mail.test", "set Login/passwordInput kept", "set Login/RememberMe true", "call Login/RememberMe Toggled");
+        Do("set Login/usernameInput kept@mail.test", "set Login/passwordInput keptpw", "set Login/RememberMe true", "call Login/RememberMe Toggled");
+        Assert.DoesNotContain("keptpw", File.ReadAllText(PlayerPrefs.FilePath));
         Recompose();
         Assert.Equal("kept@mail.test", Text("Login/usernameInput"));
         Assert.True(Get<UnityEngine.UI.Toggle>("Login/RememberMe").isOn);
@@ -102,6 +104,9 @@ public class AccountTests : GameTest
         Assert.Contains("Api Key: " + demo.ApiKey, Log.ToString());
         Assert.Contains(Server.State.Users.Single(u => u.Email == "player@mail.example").ApiKey, Log.ToString());
         Assert.Contains("200", Log.ToString().Split('\n').Select(l => l.Trim()));
+
+        Get<RequestClass>("RequestClass")._vLoginParser("{ \"api_secret\": \"s\", \"api_key\": \"reordered\" }");
+        Assert.Contains("Api Key: reordered", Log.ToString());
     }
 
     [Fact]
@@ -133,6 +138,21 @@ public class AccountTests : GameTest
         Change(s => user.Diamond = 30);
         Do("call ProfileHandler UpdateProfile", "call SubWinPUS Open");
         Assert.Equal("30", Text("SubWinPUS/txtDiamonds"));
+    }
+
+    [Fact]
+    public void LogIn_CallsNoDestroyedComponent()
+    {
+        UI_Resources bar = Get<UI_Resources>("Main/Resources");
+        UI_Build_Button barracks = Get<UI_Build_Button>("SubWinBuild/Barracks");
+        foreach (string path in new[] { "Main/Resources", "SubWinBuild/Barracks", "VillageHandler", "SoldierHandler", "ClanHandler", "SoundHandler" })
+            Object.Destroy(Commands.Find(path));
+        Play();
+
+        Assert.Equal("", bar.txtRock.text);
+        Assert.Null(barracks.imgBuilding.sprite);
+        Assert.DoesNotContain("Coroutine couldn't be started", Log.ToString());
+        Assert.DoesNotContain("Can not play", Log.ToString());
     }
 
     [Fact]
