@@ -128,7 +128,7 @@ public class ClanHandler : MonoBehaviour
         StartCoroutine(sendClanCall("clan/kick", form, () => Destroy(kickMember.gameObject)));
     }
 
-    public void SendUserInvıte(int userID)
+    public void SendUserInvite(int userID)
     {
         WWWForm form = new WWWForm();
         form.AddField("user_id", userID);

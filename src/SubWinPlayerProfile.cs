@@ -35,7 +35,7 @@ public class SubWinPlayerProfile : UI_SubWindow
     }
     public void SendClanInvite()
     {
-        ClanHandler.Instance.SendUserInvıte(fieldUser.fieldData.detail.user_id);
+        ClanHandler.Instance.SendUserInvite(fieldUser.fieldData.detail.user_id);
     }
     /// <summary>
     /// Closes this window before opening troop sending so only one sub-window stays active.

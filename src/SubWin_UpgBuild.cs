@@ -18,7 +18,7 @@ public class SubWin_UpgBuild : UI_SubWindow {
     public Text[] txtRes;
     TimeSpan time;
     DateTime dateTime;
-    BuildingHandler.BuildRequirementResources reqiredRes;
+    BuildingHandler.BuildRequirementResources requiredRes;
     int buildingType;
     int selectedSlot;
     int hour, min, sec;
