@@ -14,7 +14,7 @@ public class EpinPage : MonoBehaviour
         {
             if (data.text.Length < 4)
             {
-                SubWindowManager.Instance.Open(11);
+                SubWindowManager.Instance.Open((int)SubWindows.SubWin_MsgBox);
                 SubWin_MsgBox.Instance.Init("EPIN HATALI", Color.red);
                 return;
             }

@@ -10,6 +10,6 @@ public class Logout : MonoBehaviour {
         if (onLogOut != null)
             onLogOut();
         LoginHandler.Instance.ResetKey();
-        WindowManager.Instance.Open(3);
+        WindowManager.Instance.Open((int)Windows.Win_Login);
     }
 }

@@ -96,7 +96,7 @@ public class Sector : MonoBehaviour {
                 // next slot.
                 if (mapData.map_datas.Count > 0 && mapData.map_datas[0].x == temp_x && mapData.map_datas[0].y == temp_y)
                 {
-                    if (mapData.map_datas[0].type != 6 && mapData.map_datas[0].type != 7)
+                    if (mapData.map_datas[0].type != (int)Field.FieldType.Player && mapData.map_datas[0].type != (int)Field.FieldType.Building)
                     {
 
                         // Levels 0-4 pick image 0, 5-7 image 1, and 8 and above image 2.
@@ -109,13 +109,13 @@ public class Sector : MonoBehaviour {
 
                         spr = WorldMapSlotManager.Instance.fields[mapData.map_datas[0].type].fieldTypes[imgIndex].image;
                     }
-                    else if (mapData.map_datas[0].type == 6)
+                    else if (mapData.map_datas[0].type == (int)Field.FieldType.Player)
                     {
                         spr = WorldMapSlotManager.Instance.raceImages[mapData.map_datas[0].detail.user_race].images[0].sprt;
                     }
-                    else if (mapData.map_datas[0].type == 7)
+                    else if (mapData.map_datas[0].type == (int)Field.FieldType.Building)
                     {
-                        spr = WorldMapSlotManager.Instance.fields[7].fieldTypes[0].image;
+                        spr = WorldMapSlotManager.Instance.fields[(int)Field.FieldType.Building].fieldTypes[0].image;
                     }
 
                     fields[i].GetComponent<Field>().Set(spr, mapData.map_datas[0]);
@@ -124,7 +124,7 @@ public class Sector : MonoBehaviour {
                 }
                 else
                 {
-                    spr = WorldMapSlotManager.Instance.fields[0].fieldTypes[0].image;
+                    spr = WorldMapSlotManager.Instance.fields[(int)Field.FieldType.Empty].fieldTypes[0].image;
 
                     FieldObject emptyField = new FieldObject();
                     emptyField.x = temp_x;

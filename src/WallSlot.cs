@@ -17,7 +17,7 @@ public class WallSlot : VillageSlot {
         {
             BuildingHandler.Instance.SetSlot(this);
 
-            BuildingHandler.Instance.GetRequiredResourcesForBuild(12);
+            BuildingHandler.Instance.GetRequiredResourcesForBuild((int)UI_Build_Button.BuildingType.Wall);
         }
 
         
