@@ -111,18 +111,18 @@ public class Field : MonoBehaviour
             
             if (fieldData.detail.village_count < 5)
             {
-                sprite = WorldMapSlotManager.Instance.raceImages[(int)fieldData.detail.user_race].images[0].sprt;
-                GetComponent<SpriteRenderer>().sprite = WorldMapSlotManager.Instance.raceImages[(int)fieldData.detail.user_race].images[0].sprt;
+                sprite = WorldMapSlotManager.Instance.raceImages[fieldData.detail.user_race].images[0].sprt;
+                GetComponent<SpriteRenderer>().sprite = WorldMapSlotManager.Instance.raceImages[fieldData.detail.user_race].images[0].sprt;
             }
             else if (fieldData.detail.village_count > 4 && fieldData.detail.village_count < 8)
             {
-                sprite = WorldMapSlotManager.Instance.raceImages[(int)fieldData.detail.user_race].images[1].sprt;
-                GetComponent<SpriteRenderer>().sprite = WorldMapSlotManager.Instance.raceImages[(int)fieldData.detail.user_race].images[1].sprt;
+                sprite = WorldMapSlotManager.Instance.raceImages[fieldData.detail.user_race].images[1].sprt;
+                GetComponent<SpriteRenderer>().sprite = WorldMapSlotManager.Instance.raceImages[fieldData.detail.user_race].images[1].sprt;
             }
             else if (fieldData.detail.village_count > 7)
             {
-                sprite = WorldMapSlotManager.Instance.raceImages[(int)fieldData.detail.user_race].images[2].sprt;
-                GetComponent<SpriteRenderer>().sprite = WorldMapSlotManager.Instance.raceImages[(int)fieldData.detail.user_race].images[2].sprt;
+                sprite = WorldMapSlotManager.Instance.raceImages[fieldData.detail.user_race].images[2].sprt;
+                GetComponent<SpriteRenderer>().sprite = WorldMapSlotManager.Instance.raceImages[fieldData.detail.user_race].images[2].sprt;
             }
         }
 

@@ -175,8 +175,6 @@ public class SoldierHandler : MonoBehaviour {
     }
     IEnumerator getTroopRequirements()
     {
-        WWWForm form = new WWWForm();
-
         UnityWebRequest www = UnityWebRequest.Get(cfgConnection.Connection + "soldier/requirements");
         www.SetRequestHeader("Authorization", "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(LoginHandler.Instance.loginData.api_key + ":" + LoginHandler.Instance.loginData.api_secret)));
         www.downloadHandler = new DownloadHandlerBuffer();
@@ -187,8 +185,7 @@ public class SoldierHandler : MonoBehaviour {
             if (ShowDataOnConsole)
                 Debug.Log(www.downloadHandler.text);
 
-            TroopResourcesReqData res = JsonUtility.FromJson<TroopResourcesReqData>(www.downloadHandler.text);
-            troopResourcesRequirements = res;
+            troopResourcesRequirements = JsonUtility.FromJson<TroopResourcesReqData>(www.downloadHandler.text);
         }
         else
         {
@@ -197,8 +194,6 @@ public class SoldierHandler : MonoBehaviour {
     }
     IEnumerator getBuildableTroop(int villageID)
     {
-        WWWForm form = new WWWForm();
-
         UnityWebRequest www = UnityWebRequest.Get(cfgConnection.Connection + "village/buildable_soldiers/" + villageID.ToString());
         www.SetRequestHeader("Authorization", "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(LoginHandler.Instance.loginData.api_key + ":" + LoginHandler.Instance.loginData.api_secret)));
         www.downloadHandler = new DownloadHandlerBuffer();
@@ -209,8 +204,7 @@ public class SoldierHandler : MonoBehaviour {
             if (ShowDataOnConsole)
                 Debug.Log(www.downloadHandler.text);
 
-            BuildableTroop res = JsonUtility.FromJson<BuildableTroop>(www.downloadHandler.text);
-            buildableTroop = res;
+            buildableTroop = JsonUtility.FromJson<BuildableTroop>(www.downloadHandler.text);
 
             UI_SoldierManager.Instance.SetBuildable(buildableTroop);
         }

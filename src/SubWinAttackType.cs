@@ -8,10 +8,10 @@ public class SubWinAttackType : UI_SubWindow {
     {
         base.Open();
 
-        if (WorldMapHandler.Instance.GetSelectedField().fieldData.type == (byte)Field.FieldType.Player && WorldMapHandler.Instance.GetSelectedField().fieldData.detail.village_shield)
+        if (WorldMapHandler.Instance.GetSelectedField().fieldData.type == (int)Field.FieldType.Player && WorldMapHandler.Instance.GetSelectedField().fieldData.detail.village_shield)
         {
         }
-        else if(WorldMapHandler.Instance.GetSelectedField().fieldData.type == (byte)Field.FieldType.Player && WorldMapHandler.Instance.GetSelectedField().fieldData.detail.village_shield == false)
+        else if(WorldMapHandler.Instance.GetSelectedField().fieldData.type == (int)Field.FieldType.Player && WorldMapHandler.Instance.GetSelectedField().fieldData.detail.village_shield == false)
         {
         }
     }

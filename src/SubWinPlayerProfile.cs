@@ -43,6 +43,6 @@ public class SubWinPlayerProfile : UI_SubWindow
     public void SendSoldier()
     {
         SubWindowManager.Instance.CloseActiveWindow();
-        SubWindowManager.Instance.Open((byte)SubWindows.SubWin_SendTroop);
+        SubWindowManager.Instance.Open((int)SubWindows.SubWin_SendTroop);
     }
 }

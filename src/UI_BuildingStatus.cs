@@ -58,8 +58,7 @@ public class UI_BuildingStatus : MonoBehaviour
 
         txtCountdown.text = kalan.ToString();
 
-        string k = UI_Building.Instance.factions[ProfileHandler.Instance.GetRace()].buildings[param.type].name;
-        txtBuilding.text = k;
+        txtBuilding.text = UI_Building.Instance.factions[ProfileHandler.Instance.GetRace()].buildings[param.type].name;
         TimerEnabled = true;
 
         box.SetActive(true);

@@ -289,7 +289,7 @@ public class VillageHandler : MonoBehaviour
 
             foreach (SearchVillage village in searchVillages.villages)
             {
-                GameObject v=(GameObject)Instantiate(prefabSearch,parentSearch);
+                GameObject v=Instantiate(prefabSearch,parentSearch);
                 v.GetComponent<VillageSearchItem>().Set(village);
                 villageSearchItem.Add(v.GetComponent<VillageSearchItem>());
             }
